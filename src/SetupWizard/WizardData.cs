@@ -1330,7 +1330,8 @@ namespace Velneto.LorsaTix.SetupWizard
             Divider = 6,
             Progress = 7,
             Button = 8,
-            TestScan = 9
+            TestScan = 9,
+            Body = 10
         }
     }
 }

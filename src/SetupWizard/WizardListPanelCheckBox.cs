@@ -34,14 +34,14 @@ namespace Velneto.LorsaTix.SetupWizard
       : base(WizardData.ControlItem.Choice)
     {
       // These must be set before Initialize, which reads the image size and calls GetGraphic.
-      _imageChecked = Resources.choice_checkbox_checked;
-      _imageCheckedOver = Resources.choice_checkbox_checked_over;
-      _imageCheckedDown = Resources.choice_checkbox_checked_down;
-      _imageCheckedDisabled = Resources.choice_checkbox_checked_disabled;
-      _imageNotChecked = Resources.choice_checkbox_notchecked;
-      _imageNotCheckedOver = Resources.choice_checkbox_notchecked_over;
-      _imageNotCheckedDown = Resources.choice_checkbox_notchecked_down;
-      _imageNotCheckedDisabled = Resources.choice_checkbox_notchecked_disabled;
+      _imageChecked = Properties.Resources.choice_checkbox_checked;
+      _imageCheckedOver = Properties.Resources.choice_checkbox_checked_over;
+      _imageCheckedDown = Properties.Resources.choice_checkbox_checked_down;
+      _imageCheckedDisabled = Properties.Resources.choice_checkbox_checked_disabled;
+      _imageNotChecked = Properties.Resources.choice_checkbox_notchecked;
+      _imageNotCheckedOver = Properties.Resources.choice_checkbox_notchecked_over;
+      _imageNotCheckedDown = Properties.Resources.choice_checkbox_notchecked_down;
+      _imageNotCheckedDisabled = Properties.Resources.choice_checkbox_notchecked_disabled;
 
       // The checked image size is used for layout, so all check box images are assumed to be that
       // size.

@@ -35,14 +35,14 @@ namespace Velneto.LorsaTix.SetupWizard
     {
       // These must be set before Initialize, because it reads the checked image size and calls
       // GetGraphic.
-      _imageChecked = Resources.choice_radiobutton_checked;
-      _imageCheckedOver = Resources.choice_radiobutton_checked_over;
-      _imageCheckedDown = Resources.choice_radiobutton_checked_down;
-      _imageCheckedDisabled = Resources.choice_radiobutton_checked_disabled;
-      _imageNotChecked = Resources.choice_radiobutton_notchecked;
-      _imageNotCheckedOver = Resources.choice_radiobutton_notchecked_over;
-      _imageNotCheckedDown = Resources.choice_radiobutton_notchecked_down;
-      _imageNotCheckedDisabled = Resources.choice_radiobutton_notchecked_disabled;
+      _imageChecked = Properties.Resources.choice_radiobutton_checked;
+      _imageCheckedOver = Properties.Resources.choice_radiobutton_checked_over;
+      _imageCheckedDown = Properties.Resources.choice_radiobutton_checked_down;
+      _imageCheckedDisabled = Properties.Resources.choice_radiobutton_checked_disabled;
+      _imageNotChecked = Properties.Resources.choice_radiobutton_notchecked;
+      _imageNotCheckedOver = Properties.Resources.choice_radiobutton_notchecked_over;
+      _imageNotCheckedDown = Properties.Resources.choice_radiobutton_notchecked_down;
+      _imageNotCheckedDisabled = Properties.Resources.choice_radiobutton_notchecked_disabled;
       // All radio images are assumed to have the checked image size.
       Initialize(widthMax, heightMin, name, text, description, _imageChecked.Size);
     }

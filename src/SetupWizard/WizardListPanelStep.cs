@@ -28,10 +28,10 @@ namespace Velneto.LorsaTix.SetupWizard
       {
         // Loaded before Initialize because Initialize reads the image size and draws the first
         // graphic through GetGraphic.
-        _imageNotStarted = Resources.choice_section_notstarted;
-        _imageInProgress = Resources.choice_section_inprogress;
-        _imageCompleted = Resources.choice_section_completed;
-        _imageDisabled = Resources.choice_section_disabled;
+        _imageNotStarted = Properties.Resources.choice_section_notstarted;
+        _imageInProgress = Properties.Resources.choice_section_inprogress;
+        _imageCompleted = Properties.Resources.choice_section_completed;
+        _imageDisabled = Properties.Resources.choice_section_disabled;
 
         // Steps take no description text, so they always have a single row.
         Initialize(widthMax, heightMin, name, text, null, _imageCompleted.Size);

@@ -7,7 +7,7 @@ using System.Runtime.InteropServices;
 
 namespace Velneto.LorsaTix.OS.Logging {
 	[ComVisible(true)] 
-	public class Log {
+	public class OsLog {
 
 		//--------------------------------------------------------------------
 
@@ -45,7 +45,7 @@ namespace Velneto.LorsaTix.OS.Logging {
 	//---------
 
 	// $[Constructor]$
-	static Log() {
+	static OsLog() {
 
 		ms_arraylistFilters = new ArrayList();
 		ms_arraylistFiltersLower = new ArrayList();
@@ -133,7 +133,8 @@ namespace Velneto.LorsaTix.OS.Logging {
 	}
 
 	// $[Write message to Log]$
-	public static void WriteMessage(String a_strMsg) {
+	// The level is taken for the callers' sake; the log file has no field for it.
+	public static void WriteMessage(String a_strMsg, OsLogEventLevel a_level = OsLogEventLevel.Default) {
 	
 		lock (ms_objectLock) {
 			LogEntry (a_strMsg, true);
@@ -141,7 +142,7 @@ namespace Velneto.LorsaTix.OS.Logging {
 	}
 
 	// $[Write message to Log]$
-	public static void WriteDebugMessage(String a_strMsg) {
+	public static void WriteDebugMessage(String a_strMsg, OsLogEventLevel a_level = OsLogEventLevel.Default) {
 	
 		lock (ms_objectLock) {
 			// Debug messages are dropped unless Setup enabled debug, and are tagged "." rather
