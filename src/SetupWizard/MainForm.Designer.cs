@@ -39,9 +39,9 @@ namespace Velneto.LorsaTix.SetupWizard
 			// 
 			this._panelMain.Controls.Add(this._labelHeading);
 			this._panelMain.Controls.Add(this._labelInstructions);
+			this._panelMain.Controls.Add(this._pictureBoxTestScan);
 			this._panelMain.Controls.Add(this._textBoxEula);
 			this._panelMain.Controls.Add(this._listPanelChoices);
-			this._panelMain.Controls.Add(this._pictureBoxTestScan);
 			this._panelMain.Controls.Add(this._panelDivider);
 			this._panelMain.Controls.Add(this._buttonBack);
 			this._panelMain.Controls.Add(this._buttonNext);

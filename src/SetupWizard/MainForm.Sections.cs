@@ -213,6 +213,7 @@ namespace Velneto.LorsaTix.SetupWizard
 			_labelInstructions.Text = Strings.ResourceManager.GetString("Instructions" + section.ToString()) ?? "";
 			_textBoxEula.Visible = (section == InstallSection.SoftwareEula);
 			_listPanelChoices.Top = _textBoxEula.Visible ? _textBoxEula.Bottom + 8 : _textBoxEula.Top;
+			_listPanelChoices.Height = _panelDivider.Top - 8 - _listPanelChoices.Top;
 			_pictureBoxTestScan.Visible = false;
 			_choices = new WizardChoiceList();
 			switch (section)

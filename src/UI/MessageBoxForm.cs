@@ -86,11 +86,11 @@ namespace Velneto.LorsaTix.UI
 
 			Label label = new Label();
 			label.Name = "_labelText";
-			label.AutoSize = true;
-			label.MaximumSize = new Size(420, 0);
 			label.Location = new Point(left, 16);
 			label.Text = text ?? "";
 			label.UseMnemonic = false;
+			// Long texts wrap at 420 pixels.
+			label.Size = TextRenderer.MeasureText(label.Text, Font, new Size(420, 0), TextFormatFlags.WordBreak);
 			Controls.Add(label);
 			int bottom = Math.Max(label.Bottom, image == null ? 0 : 16 + image.Height);
 

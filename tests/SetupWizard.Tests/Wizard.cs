@@ -140,6 +140,46 @@ namespace Velneto.LorsaTix.SetupWizard.Tests
 			Click(form, "_buttonNext");
 			return form;
 		}
+
+		/// <summary>
+		/// Goes on from the start to the Hardware section, the software installed.
+		/// </summary>
+		public static MainForm StartToHardware()
+		{
+			MainForm form = StartToSoftware();
+			Click(form, "_buttonNext");
+			WizardData.HardwareTimeout = 0;
+			return form;
+		}
+
+		/// <summary>
+		/// A new folder for the scanner stand-in, with the given number of page images, 200 by 300
+		/// pixels at 100 dpi.
+		/// </summary>
+		public static string ScannerFolder(string name, int pages)
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "setupwizard-tests", name);
+			if (Directory.Exists(folder))
+			{
+				Directory.Delete(folder, true);
+			}
+			Directory.CreateDirectory(folder);
+			AddPages(folder, pages);
+			Environment.SetEnvironmentVariable("SETUPWIZARD_SCANNER", folder);
+			return folder;
+		}
+
+		public static void AddPages(string folder, int pages)
+		{
+			for (int page = 1; page <= pages; page++)
+			{
+				using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(200, 300))
+				{
+					bitmap.SetResolution(100, 100);
+					bitmap.Save(Path.Combine(folder, "page" + page + ".png"), System.Drawing.Imaging.ImageFormat.Png);
+				}
+			}
+		}
 	}
 
 	/// <summary>
@@ -148,6 +188,10 @@ namespace Velneto.LorsaTix.SetupWizard.Tests
 	sealed class Dialogs : IDisposable
 	{
 		public readonly List<string> Texts = new List<string>();
+		/// <summary>
+		/// Called with each box before it is answered.
+		/// </summary>
+		public Action<MessageBoxForm> Showing = box => { };
 		readonly Queue<DialogResult> _answers;
 		readonly System.Windows.Forms.Timer _timer = new System.Windows.Forms.Timer();
 
@@ -160,6 +204,7 @@ namespace Velneto.LorsaTix.SetupWizard.Tests
 				foreach (MessageBoxForm box in Application.OpenForms.OfType<MessageBoxForm>().Where(f => f.Visible).ToArray())
 				{
 					Texts.Add(box.Controls["_labelText"].Text);
+					Showing(box);
 					DialogResult answer = _answers.Count > 0 ? _answers.Dequeue() : DialogResult.OK;
 					((Button)box.Controls["_button" + answer.ToString()]).PerformClick();
 				}
