@@ -375,7 +375,6 @@ namespace Velneto.LorsaTix.SetupWizard
 			if (RtlHelper.IsRtl())
 			{
 				RtlHelper.FlipControl(tableLayoutPanel, true);
-				RtlHelper.FlipControls(tableLayoutPanel.Controls, true);
 			}
 			tableLayoutPanel.ResumeLayout(true);
 			// RowCount is raised before Controls.Add so that row index RowCount - 1 exists. Adding

@@ -1,0 +1,74 @@
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Velneto.LorsaTix.SetupWizard;
+using Xunit;
+
+namespace Velneto.LorsaTix.SetupWizard.Tests
+{
+	public class ExecuteTests
+	{
+		/// <summary>
+		/// A server install, so that the software is followed by Applications.
+		/// </summary>
+		static MainForm StartToApplications(string application, string troubleshooting)
+		{
+			Wizard.NewRun("<setupwizard><info><info title=\"T\" titlevrs=\"\" mfgdir=\"Velneto\" modeldir=\"\" hardwarewait=\"\" simmodel=\"\" defaultmodel=\"\" />" +
+				"<website software=\"\" application=\"" + application + "\" troubleshooting=\"" + troubleshooting + "\" /></info></setupwizard>");
+			MainForm form = Wizard.Start();
+			Wizard.Click(form, "_buttonNext");
+			Wizard.Choose(form, "InstallServer");
+			Wizard.Click(form, "_buttonNext");
+			Wizard.Choose(form, "EulaAccept");
+			Wizard.Click(form, "_buttonNext");
+			Wizard.Click(form, "_buttonNext");
+			return form;
+		}
+
+		[Fact]
+		public void AClickOnARowStartsItsCommandAndWaitsForIt()
+		{
+			string folder = Wizard.ScannerFolder("command", 0);
+			string script = Path.Combine(folder, "app.sh");
+			File.WriteAllText(script, "#!/bin/sh\nsleep 1\necho started > \"" + Path.Combine(folder, "started") + "\"\n");
+			System.Diagnostics.Process.Start("chmod", "+x " + script).WaitForExit();
+			using (MainForm form = StartToApplications(script, ""))
+			using (Dialogs dialogs = new Dialogs())
+			{
+				Assert.Equal("Applications", Wizard.Heading(form));
+				Wizard.Choose(form, "0");
+				Assert.True(File.Exists(Path.Combine(folder, "started")));
+				Assert.Empty(dialogs.Texts);
+			}
+		}
+
+		[Fact]
+		public void ARowWhoseCommandCannotStartShowsTheErrorAndStays()
+		{
+			using (MainForm form = StartToApplications("", "/no/such/command"))
+			using (Dialogs dialogs = new Dialogs(DialogResult.OK))
+			{
+				Wizard.Click(form, "_buttonNext");
+				Assert.Equal(new[] { "0", "1" }, Wizard.Rows(form, "_listPanelChoices"));
+				Wizard.Choose(form, "0");
+				Assert.Equal("Troubleshooting could not be started (error -3).", Assert.Single(dialogs.Texts));
+				Assert.Equal("Documentation", Wizard.Heading(form));
+				Assert.True(Wizard.Find<Button>(form, "_buttonNext").Enabled);
+			}
+		}
+
+		[Fact]
+		public void TheInfoButtonShowsTheRowsInfo()
+		{
+			using (MainForm form = StartToApplications("", "/no/such/command"))
+			using (Dialogs dialogs = new Dialogs(DialogResult.OK))
+			{
+				Wizard.Click(form, "_buttonNext");
+				Assert.Equal("Help when the scanner is not found or does not scan", Wizard.Find<Label>(form, "0_desc").Text);
+				Wizard.Find<WizardListPanel>(form, "_listPanelChoices").Controls["0"].Controls.OfType<Button>().Single().PerformClick();
+				Wizard.WaitWork();
+				Assert.StartsWith("The troubleshooting pages answer", Assert.Single(dialogs.Texts));
+			}
+		}
+	}
+}
