@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Velneto.LorsaTix.SetupWizard;
+using Velneto.LorsaTix.UI;
 using Xunit;
 
 namespace Velneto.LorsaTix.SetupWizard.Tests
@@ -68,6 +69,43 @@ namespace Velneto.LorsaTix.SetupWizard.Tests
 				Wizard.Find<WizardListPanel>(form, "_listPanelChoices").Controls["0"].Controls.OfType<Button>().Single().PerformClick();
 				Wizard.WaitWork();
 				Assert.StartsWith("The troubleshooting pages answer", Assert.Single(dialogs.Texts));
+			}
+		}
+	
+		class Rtl : IDriverRtl
+		{
+			public bool IsRtl { get; set; }
+		}
+
+		[Fact]
+		public void ARightToLeftCultureMirrorsTheRowsAndTheMessageBox()
+		{
+			Wizard.NewRun();
+			RtlHelper.Driver = new Rtl { IsRtl = true };
+			MessageBoxForm.SetRtl(true);
+			try
+			{
+				using (WizardListPanel panel = new WizardListPanel { Width = 300, ColumnCount = 1 })
+				{
+					WizardChoiceList list = new WizardChoiceList();
+					list.AddExecute("DocumentationTroubleshooting", "command");
+					list.FillPanel(panel);
+					Button info = panel.Controls["0"].Controls.OfType<Button>().Single();
+					Assert.Equal(0, info.Left);
+					Control text = panel.Controls["0"].Controls.OfType<WizardListPanelText>().Single();
+					Assert.True(text.Left >= info.Right);
+				}
+				using (MessageBoxForm box = new MessageBoxForm("a text that is a good deal wider than its one button", "caption", MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1, null, null))
+				{
+					Assert.True(box.Controls["_buttonOK"].Left < box.ClientSize.Width / 2);
+				}
+			}
+			finally
+			{
+				RtlHelper.Driver = new Rtl();
+				RtlHelper.IsRtl();
+				RtlHelper.Driver = null;
+				MessageBoxForm.SetRtl(false);
 			}
 		}
 	}
