@@ -370,13 +370,14 @@ namespace Velneto.LorsaTix.SetupWizard
 			{
 				Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage("no info",0);
 			}
-			// Mirroring happens before the row is added to this panel. At that point the row panel
-			// is its own topmost parent, so its controls are mirrored within the row's width.
+			tableLayoutPanel.ResumeLayout(true);
+			// Mirroring happens once the row is laid out, so its controls have their real width, and
+			// before the row is added to this panel. At that point the row panel is its own topmost
+			// parent, so its controls are mirrored within the row's width.
 			if (RtlHelper.IsRtl())
 			{
 				RtlHelper.FlipControl(tableLayoutPanel, true);
 			}
-			tableLayoutPanel.ResumeLayout(true);
 			// RowCount is raised before Controls.Add so that row index RowCount - 1 exists. Adding
 			// one AutoSize style per row keeps RowStyles in step with the rows.
 			RowCount++;

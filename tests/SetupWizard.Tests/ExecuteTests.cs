@@ -95,6 +95,15 @@ namespace Velneto.LorsaTix.SetupWizard.Tests
 					Control text = panel.Controls["0"].Controls.OfType<WizardListPanelText>().Single();
 					Assert.True(text.Left >= info.Right);
 				}
+				using (WizardListPanel sections = new WizardListPanel { Width = 168, ColumnCount = 1 })
+				{
+					WizardChoiceList list = new WizardChoiceList(WizardData.ControlItem.Sections);
+					list.AddChoice("SectionMediaType", false);
+					list.FillPanel(sections);
+					Control row = sections.Controls["0"];
+					Control step = row.Controls.OfType<WizardListPanelStep>().Single();
+					Assert.True(step.Left >= 0 && step.Right <= row.Width);
+				}
 				using (MessageBoxForm box = new MessageBoxForm("a text that is a good deal wider than its one button", "caption", MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1, null, null))
 				{
 					Assert.True(box.Controls["_buttonOK"].Left < box.ClientSize.Width / 2);
