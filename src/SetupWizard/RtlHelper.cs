@@ -26,12 +26,13 @@ namespace Velneto.LorsaTix.SetupWizard
 		}
 
 		/// <summary>
-		/// Mirrors horizontally against the width of the topmost ancestor, not the direct parent.
-		/// For example, in a 500-wide form, a control at x 20 that is 100 wide moves to x 380.
+		/// Mirrors horizontally within the client area of the direct parent, which the location is
+		/// relative to; a control without a parent is mirrored against its own width.
+		/// For example, in a 500-wide panel, a control at x 20 that is 100 wide moves to x 380.
 		/// </summary>
 		public static void FlipControl(System.Windows.Forms.Control control, bool recursive = false)
 		{
-			control.Location = new System.Drawing.Point(GetTopmostParent(control).Width - (control.Location.X + control.Width), control.Location.Y);
+			control.Location = new System.Drawing.Point((control.Parent == null ? control.Width : control.Parent.ClientSize.Width) - (control.Location.X + control.Width), control.Location.Y);
 			if (recursive)
 				FlipControls(control.Controls, recursive);
 		}
@@ -65,13 +66,6 @@ namespace Velneto.LorsaTix.SetupWizard
 				header.ImageIndex = (header.ImageIndex == 1) ? 0 : 1;
 				header.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
 			}
-		}
-
-		private static System.Windows.Forms.Control GetTopmostParent(System.Windows.Forms.Control control)
-		{
-			while (control.Parent != null)
-				control = control.Parent;
-			return control;
 		}
 
 		private static void CheckStatus()

@@ -79,7 +79,7 @@ namespace Velneto.LorsaTix.SetupWizard
 
 						case WizardListItemType.CheckboxCheckedDisabled:
 							if (!value)
-								WizardListItemType = WizardListItemType.CheckboxUnchecked;
+								WizardListItemType = WizardListItemType.CheckboxUncheckedDisabled;
 							break;
 
 						case WizardListItemType.RadiobuttonUnchecked:
@@ -436,9 +436,9 @@ namespace Velneto.LorsaTix.SetupWizard
 		void radioButton_Click(object sender, System.EventArgs e)
 		{
 			// The whole list is treated as one option group. The clicked row becomes checked and
-			// every other row unchecked, both in its info and in its control. Hidden rows have a
-			// null Control, so only their info is updated. newChecked is used only in the log
-			// line.
+			// every other row unchecked, both in its info and in its option button. Hidden rows have
+			// a null Control and text rows no option button, so only their info is updated.
+			// newChecked is used only in the log line.
 			for (var row = 0; row < _wizardListPanelInfoList.Count; row++)
 				if (_wizardListPanelInfoList[row].Name == (sender as System.Windows.Forms.Control).Name)
 				{
@@ -448,7 +448,7 @@ namespace Velneto.LorsaTix.SetupWizard
 					for (var i = 0; i < _wizardListPanelInfoList.Count; i++)
 					{
 						_wizardListPanelInfoList[i].Checked = (i == row);
-						if (_wizardListPanelInfoList[i].Control != null)
+						if (_wizardListPanelInfoList[i].Control is WizardListPanelRadioButton)
 							(_wizardListPanelInfoList[i].Control as WizardListPanelRadioButton).Checked = (i == row);
 					}
 					Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage(">>>Option selected: " + _wizardListPanelInfoList[row].Name + ", checked=" + newChecked,0);

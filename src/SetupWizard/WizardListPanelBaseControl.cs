@@ -126,8 +126,6 @@ namespace Velneto.LorsaTix.SetupWizard
     /// </summary>
     public bool Checked
     {
-      // The getter reads _checked, which OnClick toggles directly without updating CheckState or
-      // redrawing.
       get { return _checked; }
       set
       {
@@ -388,9 +386,10 @@ namespace Velneto.LorsaTix.SetupWizard
         return;
       else
       {
-        // Only the field is flipped, with no CheckState change and no redraw, so the graphic stays
-        // stale until the next mouse event.
-        _checked = !_checked;
+        // A check box or radio entry flips through Checked, which keeps CheckState and the graphic
+        // in step; a three-state step keeps the state that the wizard sets on it.
+        if (!_threeState)
+          Checked = !Checked;
       }
       base.OnClick(e);
     }

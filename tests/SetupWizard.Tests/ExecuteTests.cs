@@ -72,6 +72,23 @@ namespace Velneto.LorsaTix.SetupWizard.Tests
 			}
 		}
 	
+		[Fact]
+		public void AnOptionClickInAListWithATextRowChecksThatOptionAlone()
+		{
+			using (WizardListPanel panel = new WizardListPanel { Width = 300, ColumnCount = 1 })
+			{
+				WizardChoiceList list = new WizardChoiceList();
+				list.AddOption("a", "MediaCd", true);
+				list.AddExecute("DocumentationSoftware", null);
+				list.AddOption("b", "MediaWebsite", false);
+				list.FillPanel(panel);
+				Wizard.Choose(panel, "b");
+				Assert.True(list.IsChecked("b"));
+				Assert.False(list.IsChecked("a"));
+				Assert.False(Wizard.Find<WizardListPanelRadioButton>(panel, "a").Checked);
+			}
+		}
+
 		class Rtl : IDriverRtl
 		{
 			public bool IsRtl { get; set; }
@@ -103,6 +120,15 @@ namespace Velneto.LorsaTix.SetupWizard.Tests
 					Control row = sections.Controls["0"];
 					Control step = row.Controls.OfType<WizardListPanelStep>().Single();
 					Assert.True(step.Left >= 0 && step.Right <= row.Width);
+				}
+				using (Panel outer = new Panel { Width = 500 })
+				{
+					Panel inner = new Panel { Left = 50, Width = 200 };
+					Label label = new Label { Left = 10, Width = 40 };
+					inner.Controls.Add(label);
+					outer.Controls.Add(inner);
+					RtlHelper.FlipControl(label);
+					Assert.Equal(150, label.Left);
 				}
 				using (MessageBoxForm box = new MessageBoxForm("a text that is a good deal wider than its one button", "caption", MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1, null, null))
 				{

@@ -29,6 +29,9 @@ namespace Velneto.LorsaTix.SetupWizard.Tests
 					Assert.Contains("accept the license", Assert.Single(dialogs.Texts));
 				}
 				Assert.Equal(new[] { "EulaAccept", "EulaDecline" }, Wizard.Rows(form, "_listPanelChoices"));
+				Wizard.Choose(form, "EulaAccept");
+				Assert.Equal(CheckState.Checked, Wizard.Find<WizardListPanelRadioButton>(form, "EulaAccept").CheckState);
+				Assert.Equal(CheckState.Unchecked, Wizard.Find<WizardListPanelRadioButton>(form, "EulaDecline").CheckState);
 
 				Wizard.Click(form, "_buttonBack");
 				Wizard.Choose(form, "InstallLocal");

@@ -17,6 +17,8 @@ namespace Velneto.LorsaTix.SetupWizard.Tests
 				Assert.Equal(new[] { "MediaType", "InstallType", "SoftwareEula", "Software", "Hardware", "TestScan", "Applications", "Documentation", "Completed" },
 					Wizard.Rows(form, "_listPanelSections"));
 				Assert.Equal(CheckState.Indeterminate, Wizard.Find<WizardListPanelStep>(form, "MediaType").CheckState);
+				Wizard.Choose(form, "MediaType");
+				Assert.Equal(CheckState.Indeterminate, Wizard.Find<WizardListPanelStep>(form, "MediaType").CheckState);
 				Assert.False(Wizard.Find<Button>(form, "_buttonBack").Enabled);
 
 				Wizard.Click(form, "_buttonNext");

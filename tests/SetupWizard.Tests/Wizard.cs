@@ -121,7 +121,7 @@ namespace Velneto.LorsaTix.SetupWizard.Tests
 		/// <summary>
 		/// Clicks a row of the choices, as the mouse does on its text.
 		/// </summary>
-		public static void Choose(Form form, string row)
+		public static void Choose(Control form, string row)
 		{
 			WizardListPanelBaseControl control = Find<WizardListPanelBaseControl>(form, row);
 			typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { EventArgs.Empty });
