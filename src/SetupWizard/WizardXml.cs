@@ -71,9 +71,10 @@ namespace Velneto.LorsaTix.SetupWizard
                 return list;
             }
 
+            XmlTextReader reader = null;
             try
             {
-                XmlTextReader reader = new XmlTextReader(file);
+                reader = new XmlTextReader(file);
                 // No resolver, so external DTDs and entities named in the file are not fetched
                 // while reading.
                 reader.XmlResolver = null;
@@ -119,7 +120,7 @@ namespace Velneto.LorsaTix.SetupWizard
 
                 // A missing section is normal and is not added to the error list; the caller just
                 // gets an empty list.
-                if (!bNeedToFindSection)
+                if (!bNeedToFindSection || reader.IsEmptyElement)
                 {
                     OsLog.WriteDebugMessage("   No items found in XML for section: " + section);
                     reader.Close();
@@ -132,7 +133,7 @@ namespace Velneto.LorsaTix.SetupWizard
                 string num = label = "";
 
                 // Reads forward until this section's end tag; an empty element such as <section/>
-                // has no end tag, so reading would go on into the following sections.
+                // has no end tag and was taken as an empty section above.
                 while (reader.Read())
                 {
                     // end of section
@@ -306,8 +307,6 @@ namespace Velneto.LorsaTix.SetupWizard
                         OsLog.WriteMessage("   invalid item: section=" + section + " line: " + reader.LineNumber.ToString());
                     }
                 }
-                // Only reached on a normal finish; if an exception is thrown the reader is left
-                // open.
                 reader.Close();
             }
             catch (Exception ex)     // catch everything
@@ -317,6 +316,8 @@ namespace Velneto.LorsaTix.SetupWizard
                 OsLog.WriteMessage("Exception:\n" + section + "\n\n" + ex.ToString());
                 AddError(file);
                 list.Clear();
+                if (reader != null)
+                    reader.Close();
             }
 
             // return the list regardless, if there is a countable error, add it to the list
@@ -347,9 +348,10 @@ namespace Velneto.LorsaTix.SetupWizard
             }
 
             // Same outer-tag and section search as ReadSection; section defaults to "info".
+            XmlTextReader reader = null;
             try
             {
-                XmlTextReader reader = new XmlTextReader(file);
+                reader = new XmlTextReader(file);
                 reader.XmlResolver = null;
                 bool bNeedToFindSection = true;
 
@@ -384,7 +386,7 @@ namespace Velneto.LorsaTix.SetupWizard
                     }
                 }
 
-                if (!bNeedToFindSection)
+                if (!bNeedToFindSection || reader.IsEmptyElement)
                 {
                     OsLog.WriteDebugMessage("   No items found in XML for section: " + section);
                     reader.Close();
@@ -428,10 +430,11 @@ namespace Velneto.LorsaTix.SetupWizard
             }
             catch (Exception ex)     // catch everything
             {
-                // Unlike the other readers, a failure here is only logged and is not added to the
-                // error list.
                 OsLog.WriteMessage("Exception:\n\n" + ex.ToString());
+                AddError(file);
                 list.Clear();
+                if (reader != null)
+                    reader.Close();
             }
 
             return list;
@@ -461,9 +464,10 @@ namespace Velneto.LorsaTix.SetupWizard
                 return list;
             }
 
+            XmlTextReader reader = null;
             try
             {
-                XmlTextReader reader = new XmlTextReader(file);
+                reader = new XmlTextReader(file);
                 reader.XmlResolver = null;
                 bool bNeedToFindSection = true;
 
@@ -498,7 +502,7 @@ namespace Velneto.LorsaTix.SetupWizard
                     }
                 }
 
-                if (!bNeedToFindSection)
+                if (!bNeedToFindSection || reader.IsEmptyElement)
                 {
                     OsLog.WriteDebugMessage("   No items found in XML for section: " + section);
                     reader.Close();
@@ -524,7 +528,7 @@ namespace Velneto.LorsaTix.SetupWizard
                     }
                 }
 
-                if (!bNeedToFindSection)
+                if (!bNeedToFindSection || reader.IsEmptyElement)
                 {
                     OsLog.WriteDebugMessage("   tag '" + tag + "' not found in XML for section: " + section);
                     reader.Close();
@@ -539,8 +543,8 @@ namespace Velneto.LorsaTix.SetupWizard
                 //                      <id>fr</id>
                 while (reader.Read())
                 {
-                    // Stops at the end of tag at depth 2; with an empty <tag/> there is no end tag
-                    // and the loop runs to end of file.
+                    // Stops at the end of tag at depth 2; an empty <tag/> has no end tag and was
+                    // taken as holding no values above.
                     if (reader.Depth == 2 && reader.NodeType == XmlNodeType.EndElement && reader.Name == tag)
                     {
                         OsLog.WriteDebugMessage("   at end of tag: " + tag);
@@ -570,6 +574,8 @@ namespace Velneto.LorsaTix.SetupWizard
                 OsLog.WriteMessage("Exception:\n" + section + "\n\n" + ex.ToString());
                 AddError(file);
                 list.Clear();
+                if (reader != null)
+                    reader.Close();
             }
 
             return list;
@@ -598,9 +604,10 @@ namespace Velneto.LorsaTix.SetupWizard
                 return false;
             }
 
+            XmlTextReader reader = null;
             try
             {
-                XmlTextReader reader = new XmlTextReader(file);
+                reader = new XmlTextReader(file);
                 reader.XmlResolver = null;
                 bool bNeedToFindSection = true;
 
@@ -652,6 +659,8 @@ namespace Velneto.LorsaTix.SetupWizard
                 // missing section.
                 OsLog.WriteMessage("Exception:\n" + section + "\n\n" + ex.ToString());
                 AddError(file);
+                if (reader != null)
+                    reader.Close();
             }
 
             return false;
