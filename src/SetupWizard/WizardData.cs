@@ -766,9 +766,8 @@ namespace Velneto.LorsaTix.SetupWizard
                     }
                     _pfc.AddMemoryFont(fontPointer, fontDataLength);
                     fontData = null;
-                    // The memory is freed right after it is added, but the fonts made from _pfc
-                    // are still used for the lifetime of the wizard.
-                    Marshal.FreeHGlobal(fontPointer);
+                    // The memory stays allocated: the fonts made from _pfc read it for the
+                    // lifetime of the wizard.
                     fontPointer = System.IntPtr.Zero;
 
                     for (int x = 0; x < _fontSizes.Count; x++)

@@ -37,7 +37,7 @@ namespace Velneto.LorsaTix.SetupWizard.Tests
 			OsLog.Setup(file, true, new ArrayList { "Velneto.LorsaTix.SetupWizard.Tests.OsLogTests" }, true, true);
 			OsLog.WriteDebugMessage("mine");
 			new WizardChoiceList().IsChecked("none");
-			OsLog.Setup(file, true, new ArrayList { "VELNETO.LORSATIX.SETUPWIZARD" }, true, true);
+			OsLog.Setup(file, false, new ArrayList { "VELNETO.LORSATIX.SETUPWIZARD" }, true, true);
 			OsLog.WriteMessage("not the namespace");
 			new WizardChoiceList().IsChecked("none");
 			OsLog.Close(true);

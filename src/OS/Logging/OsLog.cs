@@ -120,9 +120,8 @@ namespace Velneto.LorsaTix.OS.Logging {
 
 			// Get stream writer
 			try {
-				// AppendText opens the file for appending, so existing content is kept whatever
-				// a_blOverwrite says.
-				ms_streamwriter = File.AppendText(ms_strFile);
+				// With a_blOverwrite the file is begun anew; otherwise new entries are appended.
+				ms_streamwriter = new StreamWriter(ms_strFile, !a_blOverwrite);
 				ms_streamwriter.AutoFlush = ms_blFlush;
 			}
 			catch {
