@@ -137,7 +137,10 @@ namespace Velneto.LorsaTix.SetupWizard
             Velneto.LorsaTix.UI.MessageBoxForm form = new Velneto.LorsaTix.UI.MessageBoxForm(
                 text, caption, buttons, icon, defaultButton, link, address);
             // The dialog is modal to the given window, which may be null.
-            return form.ShowDialog(window);
+            using (form)
+            {
+                return form.ShowDialog(window);
+            }
         }
 
         // class data

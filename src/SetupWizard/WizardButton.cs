@@ -12,8 +12,7 @@ namespace Velneto.LorsaTix.SetupWizard
     public WizardButton()
 		{
 			SetDefaultStyles();
-			// Every instance is added to a static list. This class never removes one, so each
-			// button stays referenced for the life of the process.
+			// Every instance is added to a static list, and taken off it again when disposed.
 			_wizardButtons.Add(this);
 		}
 		#endregion
@@ -58,6 +57,12 @@ namespace Velneto.LorsaTix.SetupWizard
 			WizardData.SetFont(this, WizardData.ControlItem.Button);
 			SyncColors();
 			base.OnCreateControl();
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			_wizardButtons.Remove(this);
+			base.Dispose(disposing);
 		}
 
 		protected override void OnEnabledChanged(System.EventArgs e)

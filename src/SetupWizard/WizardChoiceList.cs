@@ -352,6 +352,10 @@ namespace Velneto.LorsaTix.SetupWizard
 
                 return String.Format(error, _list[i].TextForMessage, -1);
             }
+            finally
+            {
+                process.Dispose();
+            }
 
             // An empty string means success; the exit code of the started program is not checked.
             return "";
@@ -436,8 +440,8 @@ namespace Velneto.LorsaTix.SetupWizard
                             }
                         }
 
-                        // Only Checked and the type of the newly chosen item are changed; the
-                        // hidden item's Checked flag is left as it was.
+                        // The hidden item was unchecked above, so only the newly chosen item is
+                        // checked here.
                         if (found)
                         {
                             _list[j].Checked = true;

@@ -151,6 +151,7 @@ namespace Velneto.LorsaTix.SetupWizard
 		/// </summary>
 		public static void SetFont(System.Windows.Forms.Control control, ControlItem controlItem)
 		{
+			control.ForeColor = System.Drawing.Color.FromArgb(255, 0, 0, 0);
 			switch (controlItem)
 			{
 				case ControlItem.Title:
@@ -182,7 +183,6 @@ namespace Velneto.LorsaTix.SetupWizard
 				default:
 					break;
 			}
-			control.ForeColor = System.Drawing.Color.FromArgb(255, 0, 0, 0);
 		}
 
 		/// <summary>

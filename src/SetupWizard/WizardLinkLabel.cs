@@ -75,8 +75,9 @@ namespace Velneto.LorsaTix.SetupWizard
       ForeColor = WizardData.GetForeColor(ControlItem);
       BackColor = WizardData.GetBackColor(ControlItem);
       LinkBehavior = LinkBehavior.AlwaysUnderline;
-      // Subscribed here rather than in the constructor, so the handler is attached every time the
-      // control is created.
+      // Subscribed here rather than in the constructor; it is taken off first, so a control that
+      // is created again still has the handler once.
+      LinkClicked -= new LinkLabelLinkClickedEventHandler(wizard_LinkClicked);
       LinkClicked += new LinkLabelLinkClickedEventHandler(wizard_LinkClicked);
       LinkColor = WizardData.GetLinkColor(ControlItem);
       VisitedLinkColor = WizardData.GetLinkColor(ControlItem);
