@@ -136,11 +136,11 @@ namespace Velneto.LorsaTix.SetupWizard
 			Clear();
 
 			_wizardListPanelInfoList = wizardListPanelInfoList;
-			string s = "";
+			string addedItems = "";
 			foreach (var wizardListPanelInfo in _wizardListPanelInfoList)
 				if (Add(controlItem, wizardListPanelInfo))
-					s = s + " " + wizardListPanelInfo.Name + "(" + wizardListPanelInfo.WizardListItemType.ToString() + ")";
-			Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage(">>>Fill: " + s,0);
+					addedItems = addedItems + " " + wizardListPanelInfo.Name + "(" + wizardListPanelInfo.WizardListItemType.ToString() + ")";
+			Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage(">>>Fill: " + addedItems,0);
 
 			// The handler is replaced on every fill. Passing null means clicks still update state
 			// but notify nobody. The handler receives the item Name as sender, not the control.
@@ -268,7 +268,7 @@ namespace Velneto.LorsaTix.SetupWizard
 			int width = this.Width - (System.Windows.Forms.SystemInformation.VerticalScrollBarWidth + 2);
 			int infoHeight = 0;
 			int infoImageOffset = 0;
-			int width1 = width;
+			int itemWidth = width;
 			// When there is info, the button sits at the right edge and the item shrinks to leave
 			// an 8-pixel gap. For example, with a 400-wide row and a 16-wide image, the button is
 			// at x 384 and the item is 376 wide.
@@ -277,112 +277,111 @@ namespace Velneto.LorsaTix.SetupWizard
 				//Info button
 				infoHeight = Velneto.LorsaTix.SetupWizard.Properties.Resources.info.Height;
 				infoImageOffset = width - Velneto.LorsaTix.SetupWizard.Properties.Resources.info.Width;
-				width1 = infoImageOffset - 8;
+				itemWidth = infoImageOffset - 8;
 			}
-			var tableLayoutPanel = new System.Windows.Forms.Panel();
-			tableLayoutPanel.SuspendLayout();
-			tableLayoutPanel.AutoSize = true;
-			tableLayoutPanel.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
-			tableLayoutPanel.BackColor = WizardData.GetBackColor(controlItem);
+			var rowPanel = new System.Windows.Forms.Panel();
+			rowPanel.SuspendLayout();
+			rowPanel.AutoSize = true;
+			rowPanel.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
+			rowPanel.BackColor = WizardData.GetBackColor(controlItem);
 			// The first row gets no top margin. Each later row gets the choice gap on top, and
 			// every row gets 8 below. For Choices the gap is 8.
-			tableLayoutPanel.Margin = new System.Windows.Forms.Padding(0, RowStyles.Count == 0 ? 0 : WizardData.GetChoiceGap(controlItem), 0, 8);
-			tableLayoutPanel.Location = new System.Drawing.Point(0, 0);
+			rowPanel.Margin = new System.Windows.Forms.Padding(0, RowStyles.Count == 0 ? 0 : WizardData.GetChoiceGap(controlItem), 0, 8);
+			rowPanel.Location = new System.Drawing.Point(0, 0);
 			// Minimum and maximum width are both fixed, so AutoSize can change only the height.
-			tableLayoutPanel.MinimumSize = tableLayoutPanel.MaximumSize = new System.Drawing.Size(width, 0);
-			tableLayoutPanel.Name = wizardListPanelInfo.Name;
+			rowPanel.MinimumSize = rowPanel.MaximumSize = new System.Drawing.Size(width, 0);
+			rowPanel.Name = wizardListPanelInfo.Name;
 
 			// A Sections list always shows steps. The checkbox and option-button flags are ignored
 			// for it.
 			if (controlItem == WizardData.ControlItem.Sections)
 			{
-				var wizardListPanelStep = new WizardListPanelStep(width1, infoHeight, wizardListPanelInfo.Name, wizardListPanelInfo.Text);
+				var wizardListPanelStep = new WizardListPanelStep(itemWidth, infoHeight, wizardListPanelInfo.Name, wizardListPanelInfo.Text);
 				wizardListPanelStep.CheckState = checkState;
 				wizardListPanelStep.Enabled = !(wizardListPanelInfo.WizardListItemType == WizardListItemType.CheckboxUncheckedDisabled
 					 || wizardListPanelInfo.WizardListItemType == WizardListItemType.CheckboxCheckedDisabled);
-				tableLayoutPanel.Controls.Add(wizardListPanelStep);
+				rowPanel.Controls.Add(wizardListPanelStep);
 				wizardListPanelInfo.Control = wizardListPanelStep;
 			}
 			else
 				if (isCheckbox)
 			{
-				var wizardListPanelCheckbox = new WizardListPanelCheckBox(width1, infoHeight, wizardListPanelInfo.Name, wizardListPanelInfo.Text, wizardListPanelInfo.Description);
+				var wizardListPanelCheckbox = new WizardListPanelCheckBox(itemWidth, infoHeight, wizardListPanelInfo.Name, wizardListPanelInfo.Text, wizardListPanelInfo.Description);
 				wizardListPanelCheckbox.Checked = (wizardListPanelInfo.WizardListItemType == WizardListItemType.CheckboxChecked
 					 || wizardListPanelInfo.WizardListItemType == WizardListItemType.CheckboxIndeterminate
 					 || wizardListPanelInfo.WizardListItemType == WizardListItemType.CheckboxCheckedDisabled);
 				wizardListPanelCheckbox.Click += new System.EventHandler(checkBox_Click);
 				wizardListPanelCheckbox.Enabled = !(wizardListPanelInfo.WizardListItemType == WizardListItemType.CheckboxUncheckedDisabled
 					 || wizardListPanelInfo.WizardListItemType == WizardListItemType.CheckboxCheckedDisabled);
-				tableLayoutPanel.Controls.Add(wizardListPanelCheckbox);
+				rowPanel.Controls.Add(wizardListPanelCheckbox);
 				wizardListPanelInfo.Control = wizardListPanelCheckbox;
 			}
 			else if (isRadioButton)
 			{
-				var wizardListPanelRadioButton = new WizardListPanelRadioButton(width1, infoHeight, wizardListPanelInfo.Name, wizardListPanelInfo.Text, wizardListPanelInfo.Description);
+				var wizardListPanelRadioButton = new WizardListPanelRadioButton(itemWidth, infoHeight, wizardListPanelInfo.Name, wizardListPanelInfo.Text, wizardListPanelInfo.Description);
 				wizardListPanelRadioButton.Checked = (wizardListPanelInfo.WizardListItemType == WizardListItemType.RadiobuttonChecked);
 				wizardListPanelRadioButton.Click += new System.EventHandler(radioButton_Click);
 				wizardListPanelRadioButton.Enabled = !(wizardListPanelInfo.WizardListItemType == WizardListItemType.CheckboxUncheckedDisabled
 					 || wizardListPanelInfo.WizardListItemType == WizardListItemType.CheckboxCheckedDisabled);
 				wizardListPanelInfo.Control = wizardListPanelRadioButton;
-				tableLayoutPanel.Controls.Add(wizardListPanelRadioButton);
+				rowPanel.Controls.Add(wizardListPanelRadioButton);
 			}
 			else if (wizardListPanelInfo.WizardListItemType == WizardListItemType.TextLink)
 			{
-				var wizardListPanelText = new WizardListPanelText(width1, infoHeight, wizardListPanelInfo.Name, wizardListPanelInfo.Text, wizardListPanelInfo.Description, true);
+				var wizardListPanelText = new WizardListPanelText(itemWidth, infoHeight, wizardListPanelInfo.Name, wizardListPanelInfo.Text, wizardListPanelInfo.Description, true);
 				wizardListPanelText.Click += new System.EventHandler(control_Click);
 				wizardListPanelText.Enabled = !(wizardListPanelInfo.WizardListItemType == WizardListItemType.CheckboxUncheckedDisabled
 					 || wizardListPanelInfo.WizardListItemType == WizardListItemType.CheckboxCheckedDisabled);
-				tableLayoutPanel.Controls.Add(wizardListPanelText);
+				rowPanel.Controls.Add(wizardListPanelText);
 				wizardListPanelInfo.Control = wizardListPanelText;
 			}
 			else
 			{
-				var wizardListPanelText = new WizardListPanelText(width1, infoHeight, wizardListPanelInfo.Name, wizardListPanelInfo.Text, wizardListPanelInfo.Description, false);
+				var wizardListPanelText = new WizardListPanelText(itemWidth, infoHeight, wizardListPanelInfo.Name, wizardListPanelInfo.Text, wizardListPanelInfo.Description, false);
 				wizardListPanelText.Enabled = !(wizardListPanelInfo.WizardListItemType == WizardListItemType.CheckboxUncheckedDisabled
 					 || wizardListPanelInfo.WizardListItemType == WizardListItemType.CheckboxCheckedDisabled);
-				tableLayoutPanel.Controls.Add(wizardListPanelText);
+				rowPanel.Controls.Add(wizardListPanelText);
 				wizardListPanelInfo.Control = wizardListPanelText;
 			}
 			if (!string.IsNullOrEmpty(wizardListPanelInfo.Info))
 			{
-				// The info button has the same Name as its item, because pictureBox_Click finds
+				// The info button has the same Name as its item, because infoButton_Click finds
 				// the row by name.
-				var pictureBox = new System.Windows.Forms.Button();
-				pictureBox.BackgroundImage = Velneto.LorsaTix.SetupWizard.Properties.Resources.info;
-				pictureBox.Location = new System.Drawing.Point(infoImageOffset, 0);
-				pictureBox.Margin = new System.Windows.Forms.Padding(0);
-				pictureBox.Name = wizardListPanelInfo.Name;
-				pictureBox.Padding = new System.Windows.Forms.Padding(0);
-				pictureBox.Size = new System.Drawing.Size(pictureBox.BackgroundImage.Width, pictureBox.BackgroundImage.Height);
-				pictureBox.BackColor = System.Drawing.Color.Transparent;
-				pictureBox.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-				pictureBox.FlatAppearance.BorderColor = System.Drawing.Color.FromArgb(0, 255, 255, 255);
-				pictureBox.FlatAppearance.BorderSize = 0;
-				pictureBox.FlatAppearance.MouseDownBackColor = System.Drawing.Color.Transparent;
-				pictureBox.FlatAppearance.MouseOverBackColor = System.Drawing.Color.Transparent;
-				pictureBox.TabIndex = 2;
-				pictureBox.TabStop = true;
-				pictureBox.Cursor = System.Windows.Forms.Cursors.Hand;
-				pictureBox.Click += new System.EventHandler(pictureBox_Click);
-				tableLayoutPanel.Controls.Add(pictureBox);
+				var infoButton = new System.Windows.Forms.Button();
+				infoButton.BackgroundImage = Velneto.LorsaTix.SetupWizard.Properties.Resources.info;
+				infoButton.Location = new System.Drawing.Point(infoImageOffset, 0);
+				infoButton.Margin = new System.Windows.Forms.Padding(0);
+				infoButton.Name = wizardListPanelInfo.Name;
+				infoButton.Padding = new System.Windows.Forms.Padding(0);
+				infoButton.Size = new System.Drawing.Size(infoButton.BackgroundImage.Width, infoButton.BackgroundImage.Height);
+				infoButton.BackColor = System.Drawing.Color.Transparent;
+				infoButton.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+				infoButton.FlatAppearance.BorderColor = System.Drawing.Color.FromArgb(0, 255, 255, 255);
+				infoButton.FlatAppearance.BorderSize = 0;
+				infoButton.FlatAppearance.MouseDownBackColor = System.Drawing.Color.Transparent;
+				infoButton.FlatAppearance.MouseOverBackColor = System.Drawing.Color.Transparent;
+				infoButton.TabIndex = 2;
+				infoButton.TabStop = true;
+				infoButton.Cursor = System.Windows.Forms.Cursors.Hand;
+				infoButton.Click += new System.EventHandler(infoButton_Click);
+				rowPanel.Controls.Add(infoButton);
 			}
 			else
 			{
 				Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage("no info",0);
 			}
-			tableLayoutPanel.ResumeLayout(true);
+			rowPanel.ResumeLayout(true);
 			// Mirroring happens once the row is laid out, so its controls have their real width, and
-			// before the row is added to this panel. At that point the row panel is its own topmost
-			// parent, so its controls are mirrored within the row's width.
+			// before the row is added to this panel; its controls are mirrored within the row's width.
 			if (RtlHelper.IsRtl())
 			{
-				RtlHelper.FlipControl(tableLayoutPanel, true);
+				RtlHelper.FlipControl(rowPanel, true);
 			}
 			// RowCount is raised before Controls.Add so that row index RowCount - 1 exists. Adding
 			// one AutoSize style per row keeps RowStyles in step with the rows.
 			RowCount++;
 			RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.AutoSize));
-			Controls.Add(tableLayoutPanel, 0, RowCount - 1);
+			Controls.Add(rowPanel, 0, RowCount - 1);
 			this.Update();
 			this.ResumeLayout(true);
 			return true;
@@ -400,9 +399,9 @@ namespace Velneto.LorsaTix.SetupWizard
 					Controls[i].Controls.RemoveAt(ii);
 					ctrl.Dispose();
 				}
-				var _ctrl = Controls[i];
+				var row = Controls[i];
 				Controls.RemoveAt(i);
-				_ctrl.Dispose();
+				row.Dispose();
 			}
 			// Fill assigns a new list right after this call.
 			_wizardListPanelInfoList = null;
@@ -485,7 +484,7 @@ namespace Velneto.LorsaTix.SetupWizard
 		/// <summary>
 		/// Shows the item's Info, titled with its text with the mnemonic markers removed.
 		/// </summary>
-		void pictureBox_Click(object sender, System.EventArgs e)
+		void infoButton_Click(object sender, System.EventArgs e)
 		{
 			for (var row = 0; row < _wizardListPanelInfoList.Count; row++)
 				if (_wizardListPanelInfoList[row].Name == (sender as System.Windows.Forms.Control).Name)
