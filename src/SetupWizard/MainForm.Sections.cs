@@ -159,7 +159,7 @@ namespace Velneto.LorsaTix.SetupWizard
 
 		private void _backgroundWorker_DoWork(object sender, DoWorkEventArgs e)
 		{
-			OsLog.WriteDebugMessage("_backgroundWorker_DoWork: " + _installSection.ToString(), 0);
+			OsLog.WriteDebugMessage("_backgroundWorker_DoWork: " + _installSection.ToString());
 			switch (_installSection)
 			{
 				case InstallSection.Initial:
@@ -201,7 +201,7 @@ namespace Velneto.LorsaTix.SetupWizard
 			{
 				section = back ? section - 1 : section + 1;
 			}
-			OsLog.WriteDebugMessage("StartSection: " + section.ToString(), 0);
+			OsLog.WriteDebugMessage("StartSection: " + section.ToString());
 			if (_installSection != InstallSection.Initial)
 			{
 				_listPanelSections.SetCheckState(_installSection.ToString(), back ? CheckState.Unchecked : CheckState.Checked);
@@ -381,17 +381,17 @@ namespace Velneto.LorsaTix.SetupWizard
 					WizardXml.AddError(setup);
 					return WizardXml.GetError() ?? new WizardData.WizardError(WizardData.WizardError.Codes.MissingFile, Strings.Error_InstallFile, OsFile.PathSplit(setup));
 				}
-				OsLog.WriteMessage("run installer: " + setup, 0);
+				OsLog.WriteMessage("run installer: " + setup);
 				using (Process process = Process.Start(new ProcessStartInfo(setup) { UseShellExecute = false }))
 				{
 					process.WaitForExit();
-					OsLog.WriteMessage("installer exit code: " + process.ExitCode.ToString(), 0);
+					OsLog.WriteMessage("installer exit code: " + process.ExitCode.ToString());
 					return new WizardData.WizardError((WizardData.WizardError.Codes)process.ExitCode, Strings.Error_Software, process.ExitCode.ToString());
 				}
 			}
 			catch (Exception x)
 			{
-				OsLog.WriteMessage("software install failed: " + x.Message, 0);
+				OsLog.WriteMessage("software install failed: " + x.Message);
 				return new WizardData.WizardError(WizardData.WizardError.Codes.SoftwareGeneral, Strings.Error_Software, x.Message);
 			}
 		}

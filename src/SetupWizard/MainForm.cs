@@ -19,7 +19,7 @@ namespace Velneto.LorsaTix.SetupWizard
 		private void _backgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
 			CompletedType completed = CompletedType.Ok;
-			OsLog.WriteDebugMessage("_backgroundWorker_RunWorkerCompleted: " + _installSection.ToString(), 0);
+			OsLog.WriteDebugMessage("_backgroundWorker_RunWorkerCompleted: " + _installSection.ToString());
 			Helper.WaitCursor = false;
 
 			switch (_installSection)

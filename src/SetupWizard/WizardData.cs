@@ -174,7 +174,7 @@ namespace Velneto.LorsaTix.SetupWizard
         {
             if (String.IsNullOrEmpty(setupWizardXml) || !File.Exists(setupWizardXml))
             {
-                OsLog.WriteMessage("wizard file is missing: " + setupWizardXml, 0);
+                OsLog.WriteMessage("wizard file is missing: " + setupWizardXml);
                 return false;
             }
             // The whole install section is rebuilt from RemovedSections. When no sections are
@@ -220,7 +220,7 @@ namespace Velneto.LorsaTix.SetupWizard
                 }
                 catch (Exception x)
                 {
-                    OsLog.WriteMessage("Bad section name '" + value + "': " + x.Message, 0);
+                    OsLog.WriteMessage("Bad section name '" + value + "': " + x.Message);
                 }
             }
 
@@ -906,11 +906,11 @@ namespace Velneto.LorsaTix.SetupWizard
                         // gives "2", which the next check then turns into "1".
                         if (OsCfg.IsWindowsXp())
                         {
-                            OsLog.WriteDebugMessage("Is XP, so turn off Wifi", 0);
+                            OsLog.WriteDebugMessage("Is XP, so turn off Wifi");
                             wifiStr = "0";
                             if (etherStr != "2")
                             {
-                                OsLog.WriteDebugMessage("Is XP, so turn off Ether", 0);
+                                OsLog.WriteDebugMessage("Is XP, so turn off Ether");
                                 etherStr = "0";
                             }
                         }
@@ -1111,31 +1111,31 @@ namespace Velneto.LorsaTix.SetupWizard
         {
             if (!_serverSupported)
             {
-                OsLog.WriteDebugMessage("server install is not even supported", 0);
+                OsLog.WriteDebugMessage("server install is not even supported");
                 return false;
             }
             if (Program._forceServerInstall)
             {
-                OsLog.WriteDebugMessage("server install because of commandline", 0);
+                OsLog.WriteDebugMessage("server install because of commandline");
                 return true;
             }
             if (Program._forceNoServerInstall)
             {
-                OsLog.WriteDebugMessage("not server install because of commandline", 0);
+                OsLog.WriteDebugMessage("not server install because of commandline");
                 return false;
             }
 
             if (_installedCopy)
             {
-                OsLog.WriteDebugMessage("not server install because it is an installed copy", 0);
+                OsLog.WriteDebugMessage("not server install because it is an installed copy");
                 return false;
             }
             if (OsCfg.PcIsServerSystem())
             {
-                OsLog.WriteDebugMessage("server install because computer is a server", 0);
+                OsLog.WriteDebugMessage("server install because computer is a server");
                 return true;
             }
-            OsLog.WriteDebugMessage("not server install", 0);
+            OsLog.WriteDebugMessage("not server install");
             return false;
         }
 
@@ -1164,11 +1164,11 @@ namespace Velneto.LorsaTix.SetupWizard
         /// </summary>
         private static bool HaveMultipleConnections()
         {
-            OsLog.WriteDebugMessage("HardwareConnectionTypeNeeded", 0);
+            OsLog.WriteDebugMessage("HardwareConnectionTypeNeeded");
 
             if (PairingId || PairingIdOld)
             {
-                OsLog.WriteDebugMessage("   have at least one network connection, so is needed", 0);
+                OsLog.WriteDebugMessage("   have at least one network connection, so is needed");
                 return true;
             }
             int mainTypes = 0;
@@ -1178,10 +1178,10 @@ namespace Velneto.LorsaTix.SetupWizard
             }
             if (mainTypes > 1)
             {
-                OsLog.WriteDebugMessage("   have more than one 'main' type, so is needed", 0);
+                OsLog.WriteDebugMessage("   have more than one 'main' type, so is needed");
                 return true;
             }
-            OsLog.WriteDebugMessage("   no network and only one other type, so NOT needed", 0);
+            OsLog.WriteDebugMessage("   no network and only one other type, so NOT needed");
             return false;
         }
 
@@ -1194,7 +1194,7 @@ namespace Velneto.LorsaTix.SetupWizard
         {
             if (argument == null || String.IsNullOrEmpty(argument.Value) || !Enum.IsDefined(typeof(ConnectionType), argument.Value))
             {
-                OsLog.WriteDebugMessage("value is not valid", 0);
+                OsLog.WriteDebugMessage("value is not valid");
                 return current;
             }
             switch ((ConnectionType)Enum.Parse(typeof(ConnectionType), argument.Value))
@@ -1218,7 +1218,7 @@ namespace Velneto.LorsaTix.SetupWizard
                     }
                     break;
                 default:
-                    OsLog.WriteMessage("enum not supported", 0);
+                    OsLog.WriteMessage("enum not supported");
                     break;
             }
             return current;
@@ -1232,7 +1232,7 @@ namespace Velneto.LorsaTix.SetupWizard
         {
             if (argument == null || String.IsNullOrEmpty(argument.Value))
             {
-                OsLog.WriteDebugMessage("value is not valid", 0);
+                OsLog.WriteDebugMessage("value is not valid");
                 return current;
             }
 
@@ -1249,7 +1249,7 @@ namespace Velneto.LorsaTix.SetupWizard
         {
             if (argument == null || String.IsNullOrEmpty(argument.Value))
             {
-                OsLog.WriteDebugMessage("value is not valid", 0);
+                OsLog.WriteDebugMessage("value is not valid");
                 return current;
             }
             try
@@ -1258,7 +1258,7 @@ namespace Velneto.LorsaTix.SetupWizard
             }
             catch
             {
-                OsLog.WriteDebugMessage("value is not valid", 0);
+                OsLog.WriteDebugMessage("value is not valid");
             }
             return current;
         }
@@ -1272,7 +1272,7 @@ namespace Velneto.LorsaTix.SetupWizard
             string url = address;
             if (String.IsNullOrEmpty(variable) || String.IsNullOrEmpty(value))
             {
-                OsLog.WriteDebugMessage("url variable or value are missing", 0);
+                OsLog.WriteDebugMessage("url variable or value are missing");
                 return url;
             }
 
@@ -1298,7 +1298,7 @@ namespace Velneto.LorsaTix.SetupWizard
         {
             if (argument == null || String.IsNullOrEmpty(argument.Value))
             {
-                OsLog.WriteDebugMessage("value is not valid", 0);
+                OsLog.WriteDebugMessage("value is not valid");
                 return current;
             }
 

@@ -121,7 +121,7 @@ namespace Velneto.LorsaTix.SetupWizard
 			// scroll bar width plus 2 and padded on the right. Add subtracts the same amount, so
 			// rows keep the original width: with a 17-pixel scroll bar, a 400-wide panel becomes
 			// 419 and each row stays 400 wide.
-			Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage("   fill list panel",0);
+			Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage("   fill list panel");
 			if (!_initialized)
 			{
 				_initialized = true;
@@ -140,7 +140,7 @@ namespace Velneto.LorsaTix.SetupWizard
 			foreach (var wizardListPanelInfo in _wizardListPanelInfoList)
 				if (Add(controlItem, wizardListPanelInfo))
 					addedItems = addedItems + " " + wizardListPanelInfo.Name + "(" + wizardListPanelInfo.WizardListItemType.ToString() + ")";
-			Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage(">>>Fill: " + addedItems,0);
+			Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage(">>>Fill: " + addedItems);
 
 			// The handler is replaced on every fill. Passing null means clicks still update state
 			// but notify nobody. The handler receives the item Name as sender, not the control.
@@ -161,14 +161,14 @@ namespace Velneto.LorsaTix.SetupWizard
 				{
 					if (!(_wizardListPanelInfoList[row].Control is WizardListPanelBaseControl))
 					{
-						Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage(name + "not a supported control",0);
+						Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage(name + "not a supported control");
 						return;
 					}
 					(_wizardListPanelInfoList[row].Control as WizardListPanelBaseControl).CheckState = checkState;
-					Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage(name + ", checkstate=" + checkState.ToString(),0);
+					Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage(name + ", checkstate=" + checkState.ToString());
 					return;
 				}
-			Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage(name.ToString() + " not found",0);
+			Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage(name.ToString() + " not found");
 		}
 
 		/// <summary>
@@ -181,14 +181,14 @@ namespace Velneto.LorsaTix.SetupWizard
 				{
 					if (!(_wizardListPanelInfoList[row].Control is WizardListPanelBaseControl))
 					{
-						Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage(name + "not a supported control",0);
+						Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage(name + "not a supported control");
 						return;
 					}
 					(_wizardListPanelInfoList[row].Control as WizardListPanelBaseControl).Enabled = enabled;
-					Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage(name + ", enabled=" + enabled.ToString(),0);
+					Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage(name + ", enabled=" + enabled.ToString());
 					return;
 				}
-			Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage(name.ToString() + " not found",0);
+			Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage(name.ToString() + " not found");
 		}
 
 		// ***
@@ -203,11 +203,11 @@ namespace Velneto.LorsaTix.SetupWizard
 			bool isCheckbox = false;
 			bool isRadioButton = false;
 			System.Windows.Forms.CheckState checkState = System.Windows.Forms.CheckState.Unchecked;
-			Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage("   add item: name=" + wizardListPanelInfo.Name + " type: " + wizardListPanelInfo.WizardListItemType.ToString(),0);
+			Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage("   add item: name=" + wizardListPanelInfo.Name + " type: " + wizardListPanelInfo.WizardListItemType.ToString());
 			// A hidden item gets no control, so name lookups treat it as unsupported.
 			if (!wizardListPanelInfo.Visible)
 			{
-				Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage("   not visible, so do not add",0);
+				Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage("   not visible, so do not add");
 				wizardListPanelInfo.Control = null;
 				return false;
 			}
@@ -247,7 +247,7 @@ namespace Velneto.LorsaTix.SetupWizard
 					if (wizardListPanelInfo.Command == null)
 					{
 						wizardListPanelInfo.WizardListItemType = WizardListItemType.Text;
-						Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage("command was null",0);
+						Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage("command was null");
 					}
 					break;
 				case WizardListItemType.Text:
@@ -368,7 +368,7 @@ namespace Velneto.LorsaTix.SetupWizard
 			}
 			else
 			{
-				Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage("no info",0);
+				Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage("no info");
 			}
 			rowPanel.ResumeLayout(true);
 			// Mirroring happens once the row is laid out, so its controls have their real width, and
@@ -421,15 +421,15 @@ namespace Velneto.LorsaTix.SetupWizard
 					if (sender is WizardListPanelCheckBox)
 						newChecked = (sender as WizardListPanelCheckBox).Checked;
 					_wizardListPanelInfoList[row].Checked = newChecked;
-					Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage(">>>Choice selected: " + _wizardListPanelInfoList[row].Name + ", checked=" + newChecked.ToString(),0);
+					Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage(">>>Choice selected: " + _wizardListPanelInfoList[row].Name + ", checked=" + newChecked.ToString());
 					if (_eventHandler != null)
 					{
-						Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage("call event handle",0);
+						Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage("call event handle");
 						_eventHandler(_wizardListPanelInfoList[row].Name, System.EventArgs.Empty);
 					}
 					return;
 				}
-			Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage("Choice clicked but not found",0);
+			Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage("Choice clicked but not found");
 		}
 
 		void radioButton_Click(object sender, System.EventArgs e)
@@ -450,16 +450,16 @@ namespace Velneto.LorsaTix.SetupWizard
 						if (_wizardListPanelInfoList[i].Control is WizardListPanelRadioButton)
 							(_wizardListPanelInfoList[i].Control as WizardListPanelRadioButton).Checked = (i == row);
 					}
-					Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage(">>>Option selected: " + _wizardListPanelInfoList[row].Name + ", checked=" + newChecked,0);
+					Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage(">>>Option selected: " + _wizardListPanelInfoList[row].Name + ", checked=" + newChecked);
 					if (_eventHandler != null)
 					{
-						Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage("call event handle",0);
+						Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage("call event handle");
 						_eventHandler(_wizardListPanelInfoList[row].Name, System.EventArgs.Empty);
 					}
 
 					return;
 				}
-			Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage("Option clicked but not found",0);
+			Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage("Option clicked but not found");
 		}
 
 		/// <summary>
@@ -473,12 +473,12 @@ namespace Velneto.LorsaTix.SetupWizard
 				{
 					if (_eventHandler != null)
 					{
-						Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage(">>>Execute item: " + _wizardListPanelInfoList[row].Name,0);
+						Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage(">>>Execute item: " + _wizardListPanelInfoList[row].Name);
 						_eventHandler(_wizardListPanelInfoList[row].Name, System.EventArgs.Empty);
 					}
 					return;
 				}
-			Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage("Execute item clicked but not found",0);
+			Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage("Execute item clicked but not found");
 		}
 
 		/// <summary>
@@ -489,11 +489,11 @@ namespace Velneto.LorsaTix.SetupWizard
 			for (var row = 0; row < _wizardListPanelInfoList.Count; row++)
 				if (_wizardListPanelInfoList[row].Name == (sender as System.Windows.Forms.Control).Name)
 				{
-					Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage(">>>Show info: " + _wizardListPanelInfoList[row].Name,0);
+					Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage(">>>Show info: " + _wizardListPanelInfoList[row].Name);
 					MessageBox.ShowItemInfo(this, _wizardListPanelInfoList[row].Info, _wizardListPanelInfoList[row].TextForMessage);
 					return;
 				}
-			Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage("Show info clicked but not found",0);
+			Velneto.LorsaTix.OS.Logging.OsLog.WriteDebugMessage("Show info clicked but not found");
 		}
 
 		/// <summary>
