@@ -134,10 +134,9 @@ namespace Velneto.LorsaTix.SetupWizard
             }
 
             // show the message
-            Velneto.LorsaTix.UI.MessageBoxForm form = new Velneto.LorsaTix.UI.MessageBoxForm(
-                text, caption, buttons, icon, defaultButton, link, address);
             // The dialog is modal to the given window, which may be null.
-            using (form)
+            using (Velneto.LorsaTix.UI.MessageBoxForm form = new Velneto.LorsaTix.UI.MessageBoxForm(
+                text, caption, buttons, icon, defaultButton, link, address))
             {
                 return form.ShowDialog(window);
             }

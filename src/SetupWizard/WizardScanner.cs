@@ -660,8 +660,8 @@ namespace Velneto.LorsaTix.SetupWizard
         private static String XmlGetValue(String xml, String tag, String defaultVal = "???")
         {
             // if supplied as CDATA strip the wrapper
-            String commentBegin = "<![CDATA[";
-            String commentEnd = "]]>";
+            String cdataBegin = "<![CDATA[";
+            String cdataEnd = "]]>";
 
             // sanity check
             if (xml == null || tag == null ||
@@ -678,10 +678,10 @@ namespace Velneto.LorsaTix.SetupWizard
             value = value.Remove(0, value.IndexOf("<" + tag + ">") + tag.Length + 2);
 
             // remove CDATA wrapper
-            if (value.StartsWith(commentBegin))
+            if (value.StartsWith(cdataBegin))
             {
-                value = value.Remove(0, commentBegin.Length);
-                value = value.Remove(value.Length - commentEnd.Length, commentEnd.Length);
+                value = value.Remove(0, cdataBegin.Length);
+                value = value.Remove(value.Length - cdataEnd.Length, cdataEnd.Length);
             }
 
             return value;

@@ -337,7 +337,6 @@ namespace Velneto.LorsaTix.SetupWizard
             // Holds one value per name in attribs, in the same order; a missing attribute gives a
             // null entry.
             List<string> list = new List<string>();
-            string outerTag = _outerTag;
             string message = "   found item:";
 
             if (file == null || !File.Exists(file))
@@ -358,7 +357,7 @@ namespace Velneto.LorsaTix.SetupWizard
                 // find out tag <SetupWizard>
                 while (reader.Read())
                 {
-                    if (reader.Depth == 0 && reader.NodeType == XmlNodeType.Element && reader.Name == outerTag)
+                    if (reader.Depth == 0 && reader.NodeType == XmlNodeType.Element && reader.Name == _outerTag)
                     {
                         bNeedToFindSection = false;
                         OsLog.WriteDebugMessage("   found correct outertag");
@@ -368,7 +367,7 @@ namespace Velneto.LorsaTix.SetupWizard
 
                 if (bNeedToFindSection)
                 {
-                    OsLog.WriteMessage("   <" + outerTag + "> outertag not found in XML file: " + file);
+                    OsLog.WriteMessage("   <" + _outerTag + "> outertag not found in XML file: " + file);
                     AddError(file);
                     reader.Close();
                     return list;
@@ -455,7 +454,6 @@ namespace Velneto.LorsaTix.SetupWizard
         {
             // Collects the text of each <valueTag> child of the first <tag> found in the section.
             List<string> list = new List<string>();
-            string outerTag = _outerTag;
 
             if (file == null || !File.Exists(file))
             {
@@ -474,7 +472,7 @@ namespace Velneto.LorsaTix.SetupWizard
                 // find out tag <SetupWizard>
                 while (reader.Read())
                 {
-                    if (reader.Depth == 0 && reader.NodeType == XmlNodeType.Element && reader.Name == outerTag)
+                    if (reader.Depth == 0 && reader.NodeType == XmlNodeType.Element && reader.Name == _outerTag)
                     {
                         bNeedToFindSection = false;
                         OsLog.WriteDebugMessage("   found correct outertag");
@@ -484,7 +482,7 @@ namespace Velneto.LorsaTix.SetupWizard
 
                 if (bNeedToFindSection)
                 {
-                    OsLog.WriteMessage("   <" + outerTag + "> outertag not found in XML file: " + file);
+                    OsLog.WriteMessage("   <" + _outerTag + "> outertag not found in XML file: " + file);
                     AddError(file);
                     reader.Close();
                     return list;
@@ -595,7 +593,6 @@ namespace Velneto.LorsaTix.SetupWizard
         public static bool SectionExist(string file, string section)
         {
             // Checks only the root and the section name and does not read the section's items.
-            string outerTag = _outerTag;
 
             if (file == null || !File.Exists(file))
             {
@@ -614,7 +611,7 @@ namespace Velneto.LorsaTix.SetupWizard
                 // find out tag <SetupWizard>
                 while (reader.Read())
                 {
-                    if (reader.Depth == 0 && reader.NodeType == XmlNodeType.Element && reader.Name == outerTag)
+                    if (reader.Depth == 0 && reader.NodeType == XmlNodeType.Element && reader.Name == _outerTag)
                     {
                         bNeedToFindSection = false;
                         OsLog.WriteDebugMessage("   found correct outertag");
@@ -626,7 +623,7 @@ namespace Velneto.LorsaTix.SetupWizard
                 // false.
                 if (bNeedToFindSection)
                 {
-                    OsLog.WriteMessage("   <" + outerTag + "> outertag not found in XML file: " + file);
+                    OsLog.WriteMessage("   <" + _outerTag + "> outertag not found in XML file: " + file);
                     AddError(file);
                     reader.Close();
                     return false;

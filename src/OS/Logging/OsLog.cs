@@ -194,13 +194,13 @@ namespace Velneto.LorsaTix.OS.Logging {
 			blLog = true;
 		} else {
 			blLog = false;
-			String strFilter1 = strNamespace.ToLowerInvariant();
-			String strFilter2 = strFilter1 + "." + strClass.ToLowerInvariant();
+			String strFilterNamespace = strNamespace.ToLowerInvariant();
+			String strFilterClass = strFilterNamespace + "." + strClass.ToLowerInvariant();
 			try {
 
 				// look for namespace and namespace.class matches
 				foreach (String strFilter in ms_arraylistFiltersLower) {
-					if (strFilter == strFilter1 || strFilter == strFilter2) {
+					if (strFilter == strFilterNamespace || strFilter == strFilterClass) {
 						blLog = true;
 						break;
 					}
