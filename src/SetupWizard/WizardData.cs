@@ -1147,11 +1147,11 @@ namespace Velneto.LorsaTix.SetupWizard
         {
             if (arguments != null)
             {
-                foreach (Velneto.LorsaTix.OS.Xml.OsXmlTask.Argument dt in arguments)
+                foreach (Velneto.LorsaTix.OS.Xml.OsXmlTask.Argument argument in arguments)
                 {
-                    if (dt.Name == tag)
+                    if (argument.Name == tag)
                     {
-                        return dt;
+                        return argument;
                     }
                 }
             }
@@ -1236,9 +1236,9 @@ namespace Velneto.LorsaTix.SetupWizard
                 return current;
             }
 
-            String temp = argument.Value.Trim();
+            String value = argument.Value.Trim();
 
-            if (temp == "true") return true;
+            if (value == "true") return true;
             return false;
         }
 
